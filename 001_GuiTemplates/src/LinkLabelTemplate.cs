@@ -1,0 +1,26 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace GuiTemplates {
+    ///Based on example on MSDN: http://msdn.microsoft.com/en-us/library/system.windows.forms.linklabel.activelinkcolor.aspx
+
+    //INHERIT FROM THIS CLASS TO FORMAT ANY LINKLABEL USED
+
+    public class LinkLabelTemplate : LinkLabel {
+
+        /// <summary>
+        /// Link colours come from the shared palette; the normal colour equals
+        /// TemplateColors.TELVOTRO_BLUE.
+        /// </summary>
+        public LinkLabelTemplate() {
+            this.ActiveLinkColor                                = Color.FromArgb(194, 41, 42);
+            this.AutoSize                                       = true;
+            this.LinkColor                                      = Color.FromArgb(43, 152, 212);
+        }
+
+        public LinkLabelTemplate(string text) : this() {
+            this.Text = text;
+        }
+    }
+
+}

@@ -1,0 +1,21 @@
+using Telerik.WinControls.UI;
+
+namespace GuiTemplates.VersionedViews {
+    /// <summary>
+    /// Tab page that requires a clearance level; equal or higher levels pass.
+    /// </summary>
+    public class VersionedPage : RadPageViewPage {
+
+        private int myRequiredClearanceLevel;
+
+        public VersionedPage(string text, int l) {
+            this.myRequiredClearanceLevel   = l;
+            this.Text                       = text;
+        }
+
+        public bool canBeAccessedBy(int userClearanceLevel) {
+            return userClearanceLevel >= myRequiredClearanceLevel;
+        }
+    }
+
+}
