@@ -443,78 +443,86 @@ namespace PropertiesManagerNS
                 try
                 {
                     object val = info.GetValue(o);
-                    // A null field fails this test and is skipped. For example, a ChoiceProperty
-                    // field not yet assigned when this runs is skipped.
-                    if (val is IProperty)
-                    {
-                        // The first matching branch wins. Where one of these types derives from
-                        // another, the derived type must be tested first. IProperty types not
-                        // listed here are skipped without notice.
-                        if (val is DirectoryProperty)
-                        {
-                            var prop = (DirectoryProperty)val;
-                            c.addProperty(ref prop);
-                        }
-                        else if (val is StringParsingRuleProperty)
-                        {
-                            var prop = (StringParsingRuleProperty)val;
-                            c.addProperty(ref prop);
-                        }
-                        else if (val is StringAutoFillProperty)
-                        {
-                            var prop = (StringAutoFillProperty)val;
-                            c.addProperty(ref prop);
-                        }
-                        else if (val is StringProperty)
-                        {
-                            var prop = (StringProperty)val;
-                            c.addProperty(ref prop);
-                        }
-                        else if (val is DoubleProperty)
-                        {
-                            var prop = (DoubleProperty)val;
-                            c.addProperty(ref prop);
-                        }
-                        else if (val is IntProperty)
-                        {
-                            var prop = (IntProperty)val;
-                            c.addProperty(ref prop);
-                        }
-                        else if (val is BoolProperty)
-                        {
-                            var prop = (BoolProperty)val;
-                            c.addProperty(ref prop);
-                        }
-                        else if (val is ObjectProperty)
-                        {
-                            var prop = (ObjectProperty)val;
-                            // Objects and choice properties are always added with their sub
-                            // collection shown.
-                            c.addObject(prop, true);
-                        }
-                        else if (val is ObjectMultiSelectProperty)
-                        {
-                            var prop = (ObjectMultiSelectProperty)val;
-                            c.addProperty(ref prop);
-                        }
-                        else if (val is ChoiceProperty)
-                        {
-                            var prop = (ChoiceProperty)val;
-                            c.addProperty(ref prop, true);
-                        }
-                        else if (val is EnumProperty)
-                        {
-                            var prop = (EnumProperty)val;
-                            c.addProperty(ref prop);
-                        }
-                        else if (val is StringChoiceProperty)
-                        {
-                            var prop = (StringChoiceProperty)val;
-                            c.addProperty(ref prop);
-                        }
-                    }
+                    addValue(val, c);
                 }
                 catch (Exception) { /*Dann war es kein IProperty und wird ignoriert.*/ }
+            }
+        }
+
+        /// <summary>
+        /// Adds val to the Collection when it is an IProperty of a kind listed here.
+        /// </summary>
+        internal static void addValue(object val, PropertiesCollection c)
+        {
+            // A null field fails this test and is skipped. For example, a ChoiceProperty
+            // field not yet assigned when this runs is skipped.
+            if (val is IProperty)
+            {
+                // The first matching branch wins. Where one of these types derives from
+                // another, the derived type must be tested first. IProperty types not
+                // listed here are skipped without notice.
+                if (val is DirectoryProperty)
+                {
+                    var prop = (DirectoryProperty)val;
+                    c.addProperty(ref prop);
+                }
+                else if (val is StringParsingRuleProperty)
+                {
+                    var prop = (StringParsingRuleProperty)val;
+                    c.addProperty(ref prop);
+                }
+                else if (val is StringAutoFillProperty)
+                {
+                    var prop = (StringAutoFillProperty)val;
+                    c.addProperty(ref prop);
+                }
+                else if (val is StringProperty)
+                {
+                    var prop = (StringProperty)val;
+                    c.addProperty(ref prop);
+                }
+                else if (val is DoubleProperty)
+                {
+                    var prop = (DoubleProperty)val;
+                    c.addProperty(ref prop);
+                }
+                else if (val is IntProperty)
+                {
+                    var prop = (IntProperty)val;
+                    c.addProperty(ref prop);
+                }
+                else if (val is BoolProperty)
+                {
+                    var prop = (BoolProperty)val;
+                    c.addProperty(ref prop);
+                }
+                else if (val is ObjectProperty)
+                {
+                    var prop = (ObjectProperty)val;
+                    // Objects and choice properties are always added with their sub
+                    // collection shown.
+                    c.addObject(prop, true);
+                }
+                else if (val is ObjectMultiSelectProperty)
+                {
+                    var prop = (ObjectMultiSelectProperty)val;
+                    c.addProperty(ref prop);
+                }
+                else if (val is ChoiceProperty)
+                {
+                    var prop = (ChoiceProperty)val;
+                    c.addProperty(ref prop, true);
+                }
+                else if (val is EnumProperty)
+                {
+                    var prop = (EnumProperty)val;
+                    c.addProperty(ref prop);
+                }
+                else if (val is StringChoiceProperty)
+                {
+                    var prop = (StringChoiceProperty)val;
+                    c.addProperty(ref prop);
+                }
             }
         }
 

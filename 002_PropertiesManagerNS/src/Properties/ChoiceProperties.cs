@@ -1,0 +1,68 @@
+using EnvironmentVariables;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PropertiesManagerNS
+{
+    /// <summary>
+    /// One of a list of strings.
+    /// </summary>
+    public class StringChoiceProperty : AProperty<string>
+    {
+        private List<string> choices = new List<string>();
+
+        public StringChoiceProperty(string v, string name, string description = null, string[] choices = null, SoftwareVersionType version = SoftwareVersionType.ALL, string sortingKey = null)
+            : base(v, name, description, version, sortingKey)
+        {
+            // as in ChoiceProperty, a value not among the choices goes in first
+            if (choices == null || !choices.Contains(v))
+            {
+                this.choices.Add(v);
+            }
+            if (choices != null)
+            {
+                this.choices.AddRange(choices);
+            }
+        }
+
+        public List<string> getChoices()
+        {
+            return choices;
+        }
+
+        /// <summary>
+        /// Writes value¦name¦description¦version¦CHOICES{all choices}.
+        /// </summary>
+        public override string ToString()
+        {
+            return base.ToString() + choicesString(choices);
+        }
+
+        internal static StringChoiceProperty parse(string line)
+        {
+            return parseLine(line, (v, p) => new StringChoiceProperty(v, p[0], p[1], parseChoices(line).Cast<string>().ToArray(), parseVersion(p[2])));
+        }
+    }
+
+    /// <summary>
+    /// One of the values of an enum.
+    /// </summary>
+    public class EnumProperty : AProperty<Enum>
+    {
+        public EnumProperty(Enum v, string name, string description = null, SoftwareVersionType version = SoftwareVersionType.ALL, string sortingKey = null)
+            : base(v, name, description, version, sortingKey)
+        {
+        }
+
+        public Array getChoices()
+        {
+            return Enum.GetValues(value.GetType());
+        }
+
+        internal static EnumProperty parse(string line)
+        {
+            return parseLine(line, (v, p) => new EnumProperty(v, p[0], p[1], parseVersion(p[2])));
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using EnvironmentVariables;
+using System;
+
+namespace PropertiesManagerNS
+{
+    /// <summary>
+    /// Handles a change of a property's value.
+    /// </summary>
+    public delegate void ValueChangedEventHandler(object sender, ValueChangedEventArgs e);
+
+    /// <summary>
+    /// Tells which property changed and its new value.
+    /// </summary>
+    public class ValueChangedEventArgs : EventArgs
+    {
+        public IProperty Property { get; }
+
+        public object NewValue { get; }
+
+        public ValueChangedEventArgs(IProperty property, object newValue)
+        {
+            Property = property;
+            NewValue = newValue;
+        }
+    }
+
+    /// <summary>
+    /// A named setting, as PropertiesCollection shows it and the ProfileSerializer stores it.
+    /// </summary>
+    public interface IProperty
+    {
+        string getName();
+
+        string getDescription();
+
+        string getSortingKey();
+
+        SoftwareVersionType getVersion();
+
+        object getValue();
+
+        /// <summary>
+        /// Takes in another property of the same kind, e.g. the code's current one when this one was read from a file.
+        /// </summary>
+        void update(IProperty newProp);
+
+        /// <summary>
+        /// Removes the internal value changed handlers.
+        /// </summary>
+        void clearEventHandler();
+    }
+}

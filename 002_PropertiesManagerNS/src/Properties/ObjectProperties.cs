@@ -1,0 +1,58 @@
+using EnvironmentVariables;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PropertiesManagerNS
+{
+    /// <summary>
+    /// An object whose own IProperty fields are its settings.
+    /// </summary>
+    public class ObjectProperty : AProperty<object>
+    {
+        public ObjectProperty(object v, string name, string description = null, SoftwareVersionType version = SoftwareVersionType.ALL, string sortingKey = null)
+            : base(v, name, description, version, sortingKey)
+        {
+        }
+
+        internal static ObjectProperty parse(string line)
+        {
+            return parseLine(line, (v, p) => new ObjectProperty(v, p[0], p[1], parseVersion(p[2])));
+        }
+    }
+
+    /// <summary>
+    /// A set of objects, each chosen or not. Value holds the chosen ones.
+    /// </summary>
+    public class ObjectMultiSelectProperty : AProperty<object[]>
+    {
+        /// <summary>
+        /// All objects, the chosen ones included.
+        /// </summary>
+        private List<object> choices;
+
+        public ObjectMultiSelectProperty(object[] chosen, string name, string description = null, object[] choices = null, SoftwareVersionType version = SoftwareVersionType.ALL, string sortingKey = null)
+            : base(chosen ?? new object[0], name, description, version, sortingKey)
+        {
+            this.choices = (choices ?? new object[0]).Union(this.value).ToList();
+        }
+
+        public List<object> getChoices()
+        {
+            return choices;
+        }
+
+        /// <summary>
+        /// Writes chosen¦name¦description¦version¦CHOICES{the others}; each object is written once.
+        /// </summary>
+        public override string ToString()
+        {
+            return base.ToString() + choicesString(choices.Where(c => Array.IndexOf(value, c) < 0));
+        }
+
+        internal static ObjectMultiSelectProperty parse(string line)
+        {
+            return parseLine(line, (v, p) => new ObjectMultiSelectProperty(v, p[0], p[1], parseChoices(line).ToArray(), parseVersion(p[2])));
+        }
+    }
+}
