@@ -41,11 +41,12 @@ namespace PropertiesManagerNS
         protected abstract string doGetSchemasDir();
 
         /// <summary>
-        /// The directory of the user schemas.
+        /// The directory of the user schemas; the working directory where doGetSchemasDir() names none.
         /// </summary>
         public string getSchemasDir()
         {
-            return doGetSchemasDir();
+            string dir = doGetSchemasDir();
+            return string.IsNullOrEmpty(dir) ? "." : dir;
         }
 
         public List<PropertiesCollection> getCollections()
