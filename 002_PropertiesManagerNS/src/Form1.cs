@@ -31,7 +31,7 @@ namespace PropertiesManagerNS
 
             // The relative path resolves against the working directory. The file must hold a
             // DefaultProfile, or this cast throws.
-            DefaultProfile p = (DefaultProfile)ProfileSerializer.deserializeProfile("text.txt");
+            DefaultProfile p = (DefaultProfile)ProfileSerializer.deserializeProfile(prop.defaultDestination());
             if (p != null)
             {
                 prop = p;
