@@ -78,7 +78,7 @@ namespace Telerik.WinControls.UI
         public RadPageView()
         {
             Pages = new RadPageViewPageCollection(this);
-            strip.changed = () => { select(selected); Invalidate(); };
+            strip.changed = () => select(selected);
             Controls.Add(tabs);
             ResizeRedraw = true;
         }
@@ -107,18 +107,24 @@ namespace Telerik.WinControls.UI
                 close.Click += (sender, e) => Pages.Remove(selected);
                 tabs.Controls.Add(close);
             }
-            PerformLayout();
+            arrange();
         }
 
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
+            arrange();
+        }
+
+        void arrange()
+        {
             Rectangle r = RadElement.deflate(ClientRectangle, strip.Padding);
-            tabs.Visible = strip.ItemContainer.Visibility == ElementVisibility.Visible;
+            bool shown = strip.ItemContainer.Visibility == ElementVisibility.Visible;
+            tabs.Visible = shown;
             tabs.BackColor = strip.BackColor.IsEmpty ? SystemColors.Control : strip.BackColor;
             bool column = strip.StripAlignment == StripViewAlignment.Left || strip.StripAlignment == StripViewAlignment.Right;
             tabs.FlowDirection = column ? FlowDirection.TopDown : FlowDirection.LeftToRight;
-            if (tabs.Visible)
+            if (shown)
             {
                 int depth = column ? 90 : 29;
                 switch (strip.StripAlignment)
@@ -132,6 +138,7 @@ namespace Telerik.WinControls.UI
             content = r;
             if (strip.ContentArea.DrawBorder) r.Inflate(-1, -1);
             foreach (RadPageViewPage page in Pages) page.Bounds = r;
+            Invalidate();
         }
 
         protected override void OnPaint(PaintEventArgs e)
