@@ -9,6 +9,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Telerik.WinControls.UI;
 
 namespace PropertiesManagerNS.GUIElements
 {
@@ -44,7 +45,7 @@ namespace PropertiesManagerNS.GUIElements
             this.softwareVersion = softwareVersion;
             this.editable = editable;
             // The page strip hides itself when there is only one page.
-            var view = new VersionedPageView((int)softwareVersion) { Dock = DockStyle.Fill };
+            var view = new VersionedPageView((int)softwareVersion, StripViewAlignment.Top, StripViewButtons.None) { Dock = DockStyle.Fill };
             for (int i = 0; i < profiles.Length; i++)
             {
                 view.TryAdd(createPage(i, showSaveButton, showSchemas));
