@@ -201,8 +201,10 @@ namespace Telerik.WinControls.UI
         public void ShowDropDown()
         {
             if (Parent == null || !Visible) return;
+            list.Font = Font;
             list.Size = popup.Items[0].Size = new Size(Width, Math.Max(1, Items.Count) * RowHeight);
             popup.Show(this, 0, Height);
+            list.Location = Point.Empty;
         }
 
         internal void bind(RadListDataItem item)

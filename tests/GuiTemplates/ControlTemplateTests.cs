@@ -67,15 +67,18 @@ namespace Tests.GuiTemplates
         public void G7_appendTextColoursOnlyTheAppendedText()
         {
             RichTextBoxTemplate box = new RichTextBoxTemplate();
-            box.AppendText("ab", Color.Red);
-            box.AppendText("cd", Color.Blue);
-            box.AppendText("ef");
-            Color colourAt(int i)
+            using (Ui.show(box))
             {
-                box.Select(i, 1);
-                return box.SelectionColor;
+                box.AppendText("ab", Color.Red);
+                box.AppendText("cd", Color.Blue);
+                box.AppendText("ef");
+                Color colourAt(int i)
+                {
+                    box.Select(i, 1);
+                    return box.SelectionColor;
+                }
+                Assert.Equal(new[] { Color.Red, Color.Blue, box.ForeColor }, new[] { colourAt(1), colourAt(2), colourAt(5) });
             }
-            Assert.Equal(new[] { Color.Red, Color.Blue, box.ForeColor }, new[] { colourAt(1), colourAt(2), colourAt(5) });
         }
 
         [Fact]
