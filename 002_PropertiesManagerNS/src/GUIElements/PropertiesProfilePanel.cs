@@ -138,7 +138,7 @@ namespace PropertiesManagerNS.GUIElements
         /// </summary>
         private void fillContent(Panel content, AbstractPropertiesProfile profile)
         {
-            content.Controls.Clear();
+            clear(content);
             var boxes = new TableLayoutPanel { ColumnCount = 1, AutoSize = true, Dock = DockStyle.Top };
             foreach (PropertiesCollection collection in profile.getCollections())
             {
@@ -187,7 +187,7 @@ namespace PropertiesManagerNS.GUIElements
                     rows.SetColumnSpan(area, 2);
                     Action fill = () =>
                     {
-                        area.Controls.Clear();
+                        clear(area);
                         PropertiesCollection sub = ((ISubCollectionAble)item).getChoice();
                         if (sub != null)
                         {
@@ -199,6 +199,17 @@ namespace PropertiesManagerNS.GUIElements
                 }
             }
             return rows;
+        }
+
+        /// <summary>
+        /// Disposes the controls shown in c, which are made anew.
+        /// </summary>
+        private static void clear(Control c)
+        {
+            while (c.Controls.Count > 0)
+            {
+                c.Controls[0].Dispose();
+            }
         }
 
         private static TableLayoutPanel createTable()
