@@ -122,11 +122,13 @@ namespace PropertiesManagerNS.GUIElements
         }
 
         /// <summary>
-        /// Lists the names of the schema files in the profile's schemas directory.
+        /// Lists the names of the schema files in the profile's schemas directory, which is made
+        /// when missing, so that Save can write there.
         /// </summary>
         private static void fillSchemas(ComboBox schemas, AbstractPropertiesProfile profile)
         {
             schemas.Items.Clear();
+            Directory.CreateDirectory(profile.getSchemasDir());
             foreach (string file in Directory.GetFiles(profile.getSchemasDir(), "*" + SCHEMA_EXTENSION).OrderBy(f => f))
             {
                 schemas.Items.Add(Path.GetFileNameWithoutExtension(file));
