@@ -78,26 +78,20 @@ namespace Tests.Molecule
         }
 
         [Theory]
-        [InlineData("PNGK", IonType.a, 2, true)]
-        [InlineData("PGRK", IonType.y, 2, true)]
-        [InlineData("GGHK", IonType.z, 2, true)]
-        [InlineData("PGGQ", IonType.y, 1, true)]
-        [InlineData("PGGQ", IonType.b, 3, false)]
-        [InlineData("PEPK", IonType.y, 4, false)]
-        public void ammoniaNeedsQNRorHWithinTheIon(string sequence, IonType type, int position, bool allow)
+        [InlineData(CommonLossTypes.NH3_1, "PNGK", IonType.a, 2, true)]
+        [InlineData(CommonLossTypes.NH3_1, "PGRK", IonType.y, 2, true)]
+        [InlineData(CommonLossTypes.NH3_1, "GGHK", IonType.z, 2, true)]
+        [InlineData(CommonLossTypes.NH3_1, "PGGQ", IonType.y, 1, true)]
+        [InlineData(CommonLossTypes.NH3_1, "PGGQ", IonType.b, 3, false)]
+        [InlineData(CommonLossTypes.NH3_1, "PEPK", IonType.y, 4, false)]
+        [InlineData(CommonLossTypes.H2O_1, "TGGK", IonType.c, 1, true)]
+        [InlineData(CommonLossTypes.H2O_1, "GGTK", IonType.a, 2, false)]
+        [InlineData(CommonLossTypes.H2O_1, "GGSK", IonType.z, 2, true)]
+        [InlineData(CommonLossTypes.H2O_1, "GSGK", IonType.x, 2, false)]
+        [InlineData(CommonLossTypes.H2O_1, "GDEK", IonType.y, 4, false)]
+        public void ammoniaNeedsQNRorHAndWaterSorTWithinTheIon(CommonLossTypes loss, string sequence, IonType type, int position, bool allow)
         {
-            Assert.Equal(allow, factory.allowLoss(factory.getCommonLossType(CommonLossTypes.NH3_1), sequence, new Ion(type, position)));
-        }
-
-        [Theory]
-        [InlineData("TGGK", IonType.c, 1, true)]
-        [InlineData("GGTK", IonType.a, 2, false)]
-        [InlineData("GGSK", IonType.z, 2, true)]
-        [InlineData("GSGK", IonType.x, 2, false)]
-        [InlineData("GDEK", IonType.y, 4, false)]
-        public void waterNeedsSorTWithinTheIon(string sequence, IonType type, int position, bool allow)
-        {
-            Assert.Equal(allow, factory.allowLoss(factory.getCommonLossType(CommonLossTypes.H2O_1), sequence, new Ion(type, position)));
+            Assert.Equal(allow, factory.allowLoss(factory.getCommonLossType(loss), sequence, new Ion(type, position)));
         }
 
         [Theory]
