@@ -4,6 +4,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
+// Windows and the working directory are shared by the whole test process, so no two tests run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests.GuiTemplates
 {
     [CollectionDefinition("WinForms", DisableParallelization = true)]
