@@ -620,16 +620,22 @@ namespace ProteomicsTools.Molecule
         /// <summary>
         /// for when the chemical formula is meant for isotopic labelling
         /// 
-        /// checks that every isotope count in the formula is zero
+        /// checks that the counts of every element add up to zero, so only isotopes are exchanged
         /// </summary>
         /// <returns></returns>
         public bool isIsotopicLabel()
         {
-            // Passes only when every count is zero, which includes an empty formula.
+            // Sums the counts per element: "+13C6-C6" passes, as does an empty formula.
             Dictionary<string, int> elementCount = new Dictionary<string, int>();
             foreach (KeyValuePair<string, IsotopeCount> kvp in IsotopeCountDic)
             {
-                if (kvp.Value.Count != 0)
+                int count;
+                elementCount.TryGetValue(kvp.Value.PrimaryIsotopeAtomicSymbol, out count);
+                elementCount[kvp.Value.PrimaryIsotopeAtomicSymbol] = count + kvp.Value.Count;
+            }
+            foreach (int count in elementCount.Values)
+            {
+                if (count != 0)
                 {
                     return false;
                 }

@@ -64,7 +64,7 @@ namespace Tests.Molecule
             ChemicalFormula label = new ChemicalFormula("+13C6-C6");
             Assert.Equal(6, label.getTotalMassNumber());
             Assert.Equal(0, label.getElementCount("C"));
-            Assert.False(label.isIsotopicLabel());
+            Assert.True(label.isIsotopicLabel());
             Assert.True(label.hasNegativeIsotopeCounts());
             Assert.Null(new ChemicalFormula("(14)C").getMonoisotopicMass());
         }
@@ -174,9 +174,9 @@ namespace Tests.Molecule
 
         [Theory]
         [InlineData("", true)]
-        [InlineData("+C6-C6", true)]
+        [InlineData("+13C6-C5", false)]
         [InlineData("C", false)]
-        public void isIsotopicLabelOnlyForZeroCounts(string formula, bool label)
+        public void isIsotopicLabelOnlyWhereEachElementSumsToZero(string formula, bool label)
         {
             Assert.Equal(label, new ChemicalFormula(formula).isIsotopicLabel());
         }
