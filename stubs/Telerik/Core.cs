@@ -261,7 +261,7 @@ namespace Telerik.WinControls.Layouts
 
 namespace Telerik.WinControls.Data
 {
-    public enum SizingMode { None, UpDownAndRightBottom }
+    public enum SizingMode { UpDownAndRightBottom }
 }
 
 namespace Telerik.WinControls.UI.Data

@@ -9,39 +9,39 @@ using Telerik.WinControls.UI.Data;
 namespace Telerik.WinControls.UI
 {
     /// <summary>
-    /// An entry of a drop-down list; a change is synchronized into its visual item.
+    /// An entry of a drop-down list; a change of Enabled is synchronized into its visual item.
     /// </summary>
     public class RadListDataItem
     {
-        static readonly RadProperty TextProperty = new RadProperty(), ValueProperty = new RadProperty(), EnabledProperty = new RadProperty();
-        string text;
-        object value;
+        static readonly RadProperty EnabledProperty = new RadProperty();
         bool enabled = true;
-        internal RadDropDownList owner;
-
-        public RadListDataItem() { }
 
         public RadListDataItem(string text, object value)
         {
-            this.text = text;
-            this.value = value;
+            Text = text;
+            Value = value;
         }
 
-        public string Text { get { return text; } set { text = value; synchronize(TextProperty); } }
-        public object Value { get { return value; } set { this.value = value; synchronize(ValueProperty); } }
-        public bool Enabled { get { return enabled; } set { enabled = value; synchronize(EnabledProperty); } }
+        public string Text { get; private set; }
+        public object Value { get; private set; }
         public RadListVisualItem VisualItem { get; internal set; }
         public object DataBoundItem { get; private set; }
+
+        public bool Enabled
+        {
+            get { return enabled; }
+            set
+            {
+                enabled = value;
+                if (VisualItem == null) return;
+                VisualItem.synchronize(EnabledProperty);
+                VisualItem.notify();
+            }
+        }
 
         protected virtual void SetDataBoundItem(bool dataBinding, object value)
         {
             DataBoundItem = value;
-        }
-
-        void synchronize(RadProperty property)
-        {
-            if (VisualItem != null) VisualItem.synchronize(property);
-            if (owner != null) owner.Invalidate();
         }
     }
 
@@ -211,7 +211,6 @@ namespace Telerik.WinControls.UI
         {
             CreatingVisualListItemEventArgs args = new CreatingVisualListItemEventArgs();
             if (CreatingVisualListItem != null) CreatingVisualListItem(this, args);
-            item.owner = this;
             (args.VisualItem ?? new RadListVisualItem()).bind(item);
             item.VisualItem.changed = list.Invalidate;
             Invalidate();

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace Telerik.WinControls.UI
 {
-    public enum StripViewAlignment { Top, Bottom, Left, Right }
+    public enum StripViewAlignment { Top }
 
     /// <summary>
     /// All: the strip's close button, the one strip button the stand-in draws.
@@ -66,7 +66,7 @@ namespace Telerik.WinControls.UI
 
     /// <summary>
     /// Shows the selected page in the content area and a tab per page on the strip, which lies
-    /// along the side StripAlignment names, inside the strip element's Padding.
+    /// along the top, inside the strip element's Padding.
     /// </summary>
     public class RadPageView : Control
     {
@@ -122,18 +122,11 @@ namespace Telerik.WinControls.UI
             bool shown = strip.ItemContainer.Visibility == ElementVisibility.Visible;
             tabs.Visible = shown;
             tabs.BackColor = strip.BackColor.IsEmpty ? SystemColors.Control : strip.BackColor;
-            bool column = strip.StripAlignment == StripViewAlignment.Left || strip.StripAlignment == StripViewAlignment.Right;
-            tabs.FlowDirection = column ? FlowDirection.TopDown : FlowDirection.LeftToRight;
             if (shown)
             {
-                int depth = column ? 90 : 29;
-                switch (strip.StripAlignment)
-                {
-                    case StripViewAlignment.Top: tabs.Bounds = new Rectangle(r.X, r.Y, r.Width, depth); r.Y += depth; r.Height -= depth; break;
-                    case StripViewAlignment.Bottom: tabs.Bounds = new Rectangle(r.X, r.Bottom - depth, r.Width, depth); r.Height -= depth; break;
-                    case StripViewAlignment.Left: tabs.Bounds = new Rectangle(r.X, r.Y, depth, r.Height); r.X += depth; r.Width -= depth; break;
-                    default: tabs.Bounds = new Rectangle(r.Right - depth, r.Y, depth, r.Height); r.Width -= depth; break;
-                }
+                tabs.Bounds = new Rectangle(r.X, r.Y, r.Width, 29);
+                r.Y += 29;
+                r.Height -= 29;
             }
             content = r;
             if (strip.ContentArea.DrawBorder) r.Inflate(-1, -1);
