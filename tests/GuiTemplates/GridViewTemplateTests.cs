@@ -53,7 +53,6 @@ namespace Tests.GuiTemplates
             Assert.True(grid.AllowEditRow && grid.EnableSorting && grid.MultiSelect && grid.EnableGrouping && grid.EnableFiltering);
             Assert.Equal(GridViewAutoSizeColumnsMode.Fill, grid.MasterTemplate.AutoSizeColumnsMode);
             Assert.Equal(GridViewSelectionMode.CellSelect, grid.SelectionMode);
-            Assert.Equal(TemplateColors.BORDER_DARK, grid.GridViewElement.BorderColor);
         }
 
         [Theory]

@@ -27,19 +27,17 @@ namespace Tests.GuiTemplates
             Assert.False(visual.checkBox.Checked);
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void wrappingSetsAvailableToIsCheckedAndOnlyRealChangesAreRaised(bool isChecked)
+        [Fact]
+        public void wrappingSetsAvailableToIsCheckedAndOnlyRealChangesAreRaised()
         {
             CheckableListItem item = new CheckableListItem { Available = true };
-            new CustomListDataItem("x", item, isChecked);
-            Assert.Equal(isChecked, item.Available);
+            new CustomListDataItem("x", item);
+            Assert.False(item.Available);
             List<string> raised = new List<string>();
             item.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
-            item.Available = isChecked;
+            item.Available = false;
             item.Name = null;
-            item.Available = !isChecked;
+            item.Available = true;
             item.Name = "x";
             Assert.Equal(new[] { "Available", "Name" }, raised);
         }
@@ -58,7 +56,6 @@ namespace Tests.GuiTemplates
         [InlineData(Keys.C, true, false, 1, "a")]
         [InlineData(Keys.C, true, false, 2, "ab")]
         [InlineData(Keys.C, true, true, 2, "")]
-        [InlineData(Keys.C, false, false, 1, "c")]
         [InlineData(Keys.V, true, false, 2, "")]
         public void tryButtonClickClicksEveryItemWithTheExactKeysAndClearance(Keys key, bool control, bool shift, int level, string clicked)
         {

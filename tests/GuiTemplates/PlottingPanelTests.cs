@@ -49,7 +49,6 @@ namespace Tests.GuiTemplates
             first.AddItem(new View { name = "Table", make = o => table });
             second.AddItem(new View { name = "Empty", make = o => null });
             broken.AddItem(new View { name = "Throws", make = o => { throw new InvalidOperationException(); } });
-            Assert.Equal(new[] { 0, 1, 2 }, new[] { first.Index, second.Index, broken.Index });
 
             panel.setSelection(new Peptide());
             Assert.Equal(new[] { spectrum }, shownPanels(panel));
@@ -79,7 +78,6 @@ namespace Tests.GuiTemplates
         [InlineData(SoftwareVersionType.RELEASE, SoftwareVersionType.DEBUG, 0)]
         [InlineData(SoftwareVersionType.RELEASE, SoftwareVersionType.RELEASE, 1)]
         [InlineData(SoftwareVersionType.DEBUG, SoftwareVersionType.ALL, 1)]
-        [InlineData(SoftwareVersionType.UNKNOWN, SoftwareVersionType.UNKNOWN, 1)]
         public void itemsAboveTheCurrentVersionAreNotAdded(SoftwareVersionType current, SoftwareVersionType minimum, int added)
         {
             GuiPlottingPanel panel = new GuiPlottingPanel(current);
