@@ -73,16 +73,9 @@ namespace Telerik.WinControls
             return new Rectangle(r.X + p.Left, r.Y + p.Top, r.Width - p.Horizontal, r.Height - p.Vertical);
         }
 
-        internal static Size max(Size a, Size b)
-        {
-            return new Size(Math.Max(a.Width, b.Width), Math.Max(a.Height, b.Height));
-        }
-
         internal virtual Size measure(Font font)
         {
-            Size size = TextRenderer.MeasureText(text, font);
-            foreach (RadElement child in Children) size = max(size, child.measure(font));
-            return size + padding.Size;
+            return TextRenderer.MeasureText(text, font) + padding.Size;
         }
 
         internal virtual void arrange(Rectangle r, Font font)
@@ -93,7 +86,6 @@ namespace Telerik.WinControls
 
         internal virtual void paint(Graphics g, Font font, Color foreColor)
         {
-            if (!backColor.IsEmpty) using (Brush b = new SolidBrush(backColor)) g.FillRectangle(b, bounds);
             if (text.Length > 0) TextRenderer.DrawText(g, text, font, deflate(bounds, padding), foreColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
             foreach (RadElement child in Children)
                 if (child.visibility == ElementVisibility.Visible) child.paint(g, font, foreColor);
@@ -222,19 +214,6 @@ namespace Telerik.WinControls.Layouts
     public class StackLayoutPanel : RadElement
     {
         public Orientation Orientation { get; set; }
-
-        internal override Size measure(Font font)
-        {
-            Size size = Size.Empty;
-            foreach (RadElement child in Children)
-            {
-                Size s = child.measure(font) + child.Margin.Size;
-                size = Orientation == Orientation.Horizontal
-                    ? new Size(size.Width + s.Width, Math.Max(size.Height, s.Height))
-                    : new Size(Math.Max(size.Width, s.Width), size.Height + s.Height);
-            }
-            return size;
-        }
 
         internal override void arrange(Rectangle r, Font font)
         {

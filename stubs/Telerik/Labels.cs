@@ -35,7 +35,7 @@ namespace Telerik.WinControls.UI
         {
             Size text = TextRenderer.MeasureText(Text, font) + LabelText.Margin.Size;
             Size picture = image == null ? Size.Empty : image.Size + LabelImage.Margin.Size;
-            return max(text, picture) + Padding.Size;
+            return new Size(System.Math.Max(text.Width, picture.Width), System.Math.Max(text.Height, picture.Height)) + Padding.Size;
         }
 
         internal override void paint(Graphics g, Font font, Color foreColor)
