@@ -97,7 +97,15 @@ namespace PropertiesManagerNS
         /// </summary>
         public override string ToString()
         {
-            return ProfileSerializer.serialize(value, "") + "¦" + name + "¦" + description + "¦" + version;
+            return toLine(value);
+        }
+
+        /// <summary>
+        /// Writes shown¦name¦description¦version.
+        /// </summary>
+        protected string toLine(object shown)
+        {
+            return ProfileSerializer.serialize(shown, "") + "¦" + name + "¦" + description + "¦" + version;
         }
 
         #region parsing

@@ -1,5 +1,4 @@
 using EnvironmentVariables;
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -43,16 +42,21 @@ namespace PropertiesManagerNS
         }
 
         /// <summary>
-        /// Writes chosen¦name¦description¦version¦CHOICES{the others}; each object is written once.
+        /// Writes the indexes of the chosen objects¦name¦description¦version¦CHOICES{all objects},
+        /// so that each object is written once and the order of the choices stays.
         /// </summary>
         public override string ToString()
         {
-            return base.ToString() + choicesString(choices.Where(c => Array.IndexOf(value, c) < 0));
+            return toLine(value.Select(v => (object)choices.IndexOf(v)).ToArray()) + choicesString(choices);
         }
 
         internal static ObjectMultiSelectProperty parse(string line)
         {
-            return parseLine(line, (v, p) => new ObjectMultiSelectProperty(v, p[0], p[1], parseChoices(line).ToArray(), parseVersion(p[2])));
+            return parseLine(line, (v, p) =>
+            {
+                List<object> all = parseChoices(line);
+                return new ObjectMultiSelectProperty(v.Select(i => all[(int)i]).ToArray(), p[0], p[1], all.ToArray(), parseVersion(p[2]));
+            });
         }
     }
 }

@@ -46,7 +46,7 @@ namespace Tests.PropertiesManager
             [CollectionProperty("Kinds", null, true)]
             private ObjectProperty server = new ObjectProperty(new Server(), "Server");
             [CollectionProperty("Kinds", null, true)]
-            private ObjectMultiSelectProperty multi = new ObjectMultiSelectProperty(new object[] { "a" }, "Multi", choices: new object[] { "a", "b" });
+            private ObjectMultiSelectProperty multi = new ObjectMultiSelectProperty(new object[] { "b" }, "Multi", choices: new object[] { "a", "b" });
             [CollectionProperty("Kinds", null, true)]
             private StringChoiceProperty pick = new StringChoiceProperty("one", "Pick", choices: new[] { "one", "two" });
             [CollectionProperty("Kinds", null, true)]
@@ -239,8 +239,8 @@ namespace Tests.PropertiesManager
             Assert.IsType<Label>(editor(p, "Server"));
             editor(p, "Host").Text = "remote";
             var multi = (CheckBoxDropDownList)editor(p, "Multi");
-            ((CustomVisualItem)multi.Items[1].VisualItem).checkBox.Checked = true;
-            ((CustomVisualItem)multi.Items[0].VisualItem).checkBox.Checked = false;
+            ((CustomVisualItem)multi.Items[0].VisualItem).checkBox.Checked = true;
+            ((CustomVisualItem)multi.Items[1].VisualItem).checkBox.Checked = false;
             ((ComboBox)editor(p, "Pick")).SelectedItem = "two";
             ((ComboBox)editor(p, "Mode")).SelectedItem = Mode.Exact;
             save(p);
@@ -248,7 +248,7 @@ namespace Tests.PropertiesManager
             var loaded = (KindsProfile)ProfileSerializer.deserializeProfile("kinds.prop");
             Assert.Contains("Dir|/data|Rule|a+|Auto|xz|Server|Server|Host|remote|Multi|Pick|two|Mode|Exact|", texts(panel(loaded)));
             var multiItem = (MultiSelectObjectCheckboxItem)loaded.getCollections()[0].Cast<KeyValuePair<string, AbstractPropertyItem>>().Single(e => e.Key == "Multi").Value;
-            Assert.Equal(new[] { Tuple.Create((object)"a", false), Tuple.Create((object)"b", true) }, multiItem.getSelectionChoiceSet().OrderBy(c => c.Item1));
+            Assert.Equal(new[] { Tuple.Create((object)"a", true), Tuple.Create((object)"b", false) }, multiItem.getSelectionChoiceSet());
         }
 
         [Fact]
