@@ -55,11 +55,6 @@ namespace PropertiesManagerNS
             return name;
         }
 
-        public string getDescription()
-        {
-            return description;
-        }
-
         public string getSortingKey()
         {
             return sortingKey;

@@ -29,24 +29,24 @@ namespace PropertiesManagerNS
     /// </summary>
     public interface IProperty
     {
+        /// <summary>
+        /// Gets the name, shown beside the editor.
+        /// </summary>
         string getName();
 
-        string getDescription();
-
-        string getSortingKey();
-
+        /// <summary>
+        /// Gets the lowest software version in which the property is shown.
+        /// </summary>
         SoftwareVersionType getVersion();
 
+        /// <summary>
+        /// Gets the value, boxed.
+        /// </summary>
         object getValue();
 
         /// <summary>
         /// Takes in another property of the same kind, e.g. the code's current one when this one was read from a file.
         /// </summary>
         void update(IProperty newProp);
-
-        /// <summary>
-        /// Removes the internal value changed handlers.
-        /// </summary>
-        void clearEventHandler();
     }
 }

@@ -37,7 +37,7 @@ namespace PropertiesManagerNS.Serialization
             }
             Type t = value.GetType();
             string payload;
-            if (value is string || value is Enum || t.IsPrimitive || value is decimal)
+            if (value is string || value is Enum || t.IsPrimitive)
             {
                 string text = value is double ? ((double)value).ToString("R", CultureInfo.InvariantCulture)
                                               : Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -79,7 +79,7 @@ namespace PropertiesManagerNS.Serialization
             string typeName = block.Substring(0, colon);
             Type t = findType(typeName);
             string payload = block.Substring(colon + 1);
-            if (t == typeof(string) || t.IsEnum || t.IsPrimitive || t == typeof(decimal))
+            if (t == typeof(string) || t.IsEnum || t.IsPrimitive)
             {
                 payload = Regex.Replace(payload, "%([0-9A-F]{4})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
                 return t.IsEnum ? Enum.Parse(t, payload) : Convert.ChangeType(payload, t, CultureInfo.InvariantCulture);

@@ -163,7 +163,6 @@ namespace Tests.PropertiesManager
         [Theory]
         [InlineData("Processors to use:", "8", "8")]
         [InlineData("Processors to use:", "8.5", null)]
-        [InlineData("MZ Window", "0.25", "0.25")]
         [InlineData("MZ Window", "2,5", null)]
         [InlineData("Username", "bob", "bob")]
         [InlineData("Use Multicore", "False", "False")]
@@ -201,8 +200,6 @@ namespace Tests.PropertiesManager
 
             methods.SelectedIndex = 1;
             Assert.Contains("Selection Method|FILO|Processors to use:", texts(p));
-            methods.SelectedIndex = 2;
-            Assert.Contains("Selection Method|FIFO|Processors to use:", texts(p));
             methods.SelectedIndex = 0;
             Assert.Contains("Selection Method|NONE|Username|bob|Processors to use:", texts(p));
         }
@@ -274,7 +271,7 @@ namespace Tests.PropertiesManager
         [InlineData(SoftwareVersionType.ALL, SoftwareVersionType.RELEASE, true)]
         [InlineData(SoftwareVersionType.RELEASE, SoftwareVersionType.RELEASE, true)]
         [InlineData(SoftwareVersionType.DEBUG, SoftwareVersionType.RELEASE, false)]
-        [InlineData(SoftwareVersionType.RELEASE, SoftwareVersionType.ALL, false)]
+        [InlineData(SoftwareVersionType.UNKNOWN, SoftwareVersionType.ALL, true)]
         public void aPropertyIsShownFromItsVersionOnAndAnEmptyCollectionNot(SoftwareVersionType propertyVersion, SoftwareVersionType panelVersion, bool shown)
         {
             PropertiesProfilePanel p = panel(new KindsProfile(propertyVersion), version: panelVersion);

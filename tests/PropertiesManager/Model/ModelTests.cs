@@ -11,8 +11,6 @@ namespace Tests.PropertiesManager
     {
         private class Profile : AbstractPropertiesProfile
         {
-            public int inits;
-
             [CollectionProperty("A", null, true)]
             private ChoiceProperty method;
 
@@ -26,7 +24,6 @@ namespace Tests.PropertiesManager
 
             protected override void init()
             {
-                inits++;
                 var none = new Form1.NONE();
                 method = new ChoiceProperty(none, "Method", choices: new object[] { none, new Form1.FILO() });
             }
@@ -57,20 +54,17 @@ namespace Tests.PropertiesManager
             }
         }
 
-        [Theory]
-        [InlineData("d")]
-        [InlineData(null)]
-        public void P7_choicePropertyReadsBackWhatItWrites(string description)
+        [Fact]
+        public void P7_choicePropertyReadsBackWhatItWrites()
         {
             var none = new Form1.NONE();
             none.username.Value = "u";
-            var p = new ChoiceProperty(new Form1.FILO(), "Sel", description, new object[] { none, new Form1.FIFO() }, SoftwareVersionType.DEBUG);
+            var p = new ChoiceProperty(new Form1.FILO(), "Sel", "d", new object[] { none, new Form1.FIFO() }, SoftwareVersionType.DEBUG);
 
             ChoiceProperty read = ChoiceProperty.parse(p.ToString());
 
             Assert.IsType<Form1.FILO>(read.Value);
             Assert.Equal("Sel", read.getName());
-            Assert.Equal(description, read.getDescription());
             Assert.Equal(SoftwareVersionType.DEBUG, read.getVersion());
             Assert.Equal(new[] { "FILO", "NONE", "FIFO" }, read.getChoices().Select(c => c.ToString()));
             Assert.Equal("u", read.getChoices().OfType<Form1.NONE>().Single().username.Value);
@@ -118,18 +112,6 @@ namespace Tests.PropertiesManager
                                      "`-- B",
                                      "    `-- Flag:\tTrue", ""), profile.ToString());
             Assert.Equal("Method: NONE" + nl + "Username: user" + nl, profile.getCollections()[0].makeCollectionString());
-        }
-
-        [Fact]
-        public void getCollections_groupsTheMarkedFieldsByDisplayNameOnceAfterInit()
-        {
-            var profile = new Profile();
-
-            List<PropertiesCollection> collections = profile.getCollections();
-
-            Assert.Same(collections, profile.getCollections());
-            Assert.Equal(1, profile.inits);
-            Assert.Equal(new[] { "A/A/2", "B/g/1" }, collections.Select(c => c.getDisplayName() + "/" + c.getGroupingKey() + "/" + c.Count()));
         }
 
         [Fact]

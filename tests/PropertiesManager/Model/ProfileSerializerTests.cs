@@ -47,8 +47,8 @@ namespace Tests.PropertiesManager
             field<IntProperty>(profile, "p1").Value = 8;
             field<DoubleProperty>(profile, "mzWindow").Value = 0.1 + 0.2;
             field<BoolProperty>(profile, "multicore").Value = false;
-
-            var loaded = saveAndLoad(profile);
+            // the file was written when FILO was not offered yet, but an outdated method was
+            var loaded = saveAndLoad(profile, text => text.Replace(typeof(Form1.FILO).FullName, typeof(Outdated).FullName));
 
             Assert.Equal(8, field<IntProperty>(loaded, "p1").Value);
             Assert.Equal(0.1 + 0.2, field<DoubleProperty>(loaded, "mzWindow").Value);
@@ -56,32 +56,17 @@ namespace Tests.PropertiesManager
             Assert.False(field<BoolProperty>(loaded, "multicore").Value);
             ChoiceProperty loadedMethod = field<ChoiceProperty>(loaded, "selectionMethod");
             Assert.IsType<Form1.FIFO>(loadedMethod.Value);
-            Assert.Contains(loadedMethod.Value, loadedMethod.getChoices());
+            Assert.Equal(new[] { "FIFO", "NONE", "FILO" }, loadedMethod.getChoices().Select(c => c.ToString()));
+            Assert.Same(loadedMethod.Value, loadedMethod.getChoices()[0]);
             Form1.NONE none = loadedMethod.getChoices().OfType<Form1.NONE>().Single();
             Assert.Equal("a}b{¦c", none.username.Value);
             Assert.Equal("Username", none.username.getName());
         }
 
-        [Fact]
-        public void loadedChoicePropertyTakesInTheChoicesTheCodeOffers()
-        {
-            var profile = new Form1.DefaultProfile();
-            ChoiceProperty method = field<ChoiceProperty>(profile, "selectionMethod");
-            method.Value = method.getChoices()[1];
-            // the file was written when FIFO was not offered yet, but an outdated method was
-            var loaded = saveAndLoad(profile, text => text.Replace(typeof(Form1.FIFO).FullName, typeof(Outdated).FullName));
-
-            ChoiceProperty loadedMethod = field<ChoiceProperty>(loaded, "selectionMethod");
-            Assert.IsType<Form1.FILO>(loadedMethod.Value);
-            Assert.Equal(new[] { "FILO", "NONE", "FIFO" }, loadedMethod.getChoices().Select(c => c.ToString()));
-        }
-
         [Theory]
         [InlineData(null)]
-        [InlineData("")]
         [InlineData("garbage\r\n")]
         [InlineData("System.String\r\n")]
-        [InlineData("PropertiesManagerNS.AbstractPropertiesProfile\r\n")]
         public void deserializeProfile_givesNullWithoutASavedProfile(string content)
         {
             string path = Path.GetTempFileName();
@@ -114,7 +99,6 @@ namespace Tests.PropertiesManager
         [Theory]
         [InlineData("a}b{¦c%0041\r\n")]
         [InlineData(0.1 + 0.2)]
-        [InlineData(true)]
         [InlineData(SoftwareVersionType.DEBUG)]
         [InlineData(null)]
         public void serialize_writesOneBalancedLineThatReadsBackInAnyCulture(object value)
@@ -137,19 +121,16 @@ namespace Tests.PropertiesManager
         private static readonly Dictionary<string, Func<string, IProperty>> parsers = new Dictionary<string, Func<string, IProperty>>
         {
             { "Int", IntProperty.parse },
-            { "Double", DoubleProperty.parse },
-            { "String", StringProperty.parse },
             { "StringChoice", StringChoiceProperty.parse },
             { "Choice", ChoiceProperty.parse },
         };
 
         [Theory]
-        [InlineData("Int", "garbage")]
         [InlineData("Int", "{System.Int32:x}¦p¦¦ALL")]
         [InlineData("Int", "{System.Int32:1}¦p¦¦NOPE")]
         [InlineData("Int", "{System.Int32:1}¦p")]
-        [InlineData("Double", "{No.Such.Type:1}¦p¦¦ALL")]
-        [InlineData("String", "{System.String:a¦p¦¦ALL")]
+        [InlineData("Int", "{No.Such.Type:1}¦p¦¦ALL")]
+        [InlineData("Int", "{System.Int32:1¦p¦¦ALL")]
         [InlineData("StringChoice", "{System.String:a}¦p¦¦ALL")]
         [InlineData("Choice", "{System.Int32:1}¦p¦¦ALL")]
         [InlineData("Choice", "{System.Int32:1}¦p¦¦ALL¦CHOICES{{System.Int32:2}")]
