@@ -31,6 +31,9 @@ namespace PropertiesManagerNS
         /// </summary>
         public abstract string defaultDestination();
 
+        /// <summary>
+        /// The name shown above the profile.
+        /// </summary>
         public abstract string getName();
 
         /// <summary>
@@ -38,6 +41,9 @@ namespace PropertiesManagerNS
         /// </summary>
         public abstract bool allowUserSchemas();
 
+        /// <summary>
+        /// The directory of the user schemas, or null or empty for the working directory.
+        /// </summary>
         protected abstract string doGetSchemasDir();
 
         /// <summary>
@@ -49,6 +55,9 @@ namespace PropertiesManagerNS
             return string.IsNullOrEmpty(dir) ? "." : dir;
         }
 
+        /// <summary>
+        /// Gets the collections, built on the first request after init().
+        /// </summary>
         public List<PropertiesCollection> getCollections()
         {
             if (collections == null)

@@ -21,8 +21,14 @@ namespace CustomDataStructures
         /// </summary>
         private bool? selected;
 
+        /// <summary>
+        /// The child nodes, drawn beneath this one.
+        /// </summary>
         public List<AsciiPrintTree> Nodes { get; } = new List<AsciiPrintTree>();
 
+        /// <summary>
+        /// A node shown without a selected flag.
+        /// </summary>
         public AsciiPrintTree(string text)
         {
             this.text = text;
@@ -37,6 +43,9 @@ namespace CustomDataStructures
             this.selected = selected;
         }
 
+        /// <summary>
+        /// The tree drawn with ASCII branches, one line per node.
+        /// </summary>
         public override string ToString()
         {
             var builder = new StringBuilder();

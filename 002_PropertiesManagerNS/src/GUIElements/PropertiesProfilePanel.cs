@@ -39,6 +39,10 @@ namespace PropertiesManagerNS.GUIElements
         /// </summary>
         private readonly Dictionary<IProperty, Action> subCollectionAreas = new Dictionary<IProperty, Action>();
 
+        /// <summary>
+        /// Shows the profiles, their items when visible in softwareVersion; editable, with a Save button
+        /// and with the user schemas where asked for.
+        /// </summary>
         public PropertiesProfilePanel(AbstractPropertiesProfile[] profiles, SoftwareVersionType softwareVersion, bool editable, bool showSaveButton, bool showSchemas)
         {
             this.profiles = profiles;

@@ -29,6 +29,9 @@ namespace PropertiesManagerNS
         /// </summary>
         internal event ValueChangedEventHandler ValueChangedInternal;
 
+        /// <summary>
+        /// Creates a property holding v.
+        /// </summary>
         protected AProperty(T v, string name, string description, SoftwareVersionType version, string sortingKey)
         {
             this.value = v;
@@ -38,6 +41,9 @@ namespace PropertiesManagerNS
             this.sortingKey = sortingKey;
         }
 
+        /// <summary>
+        /// The value; setting it raises ValueChanged and ValueChangedInternal.
+        /// </summary>
         public T Value
         {
             get { return value; }
@@ -50,31 +56,49 @@ namespace PropertiesManagerNS
             }
         }
 
+        /// <summary>
+        /// Gets the name, shown beside the editor.
+        /// </summary>
         public string getName()
         {
             return name;
         }
 
+        /// <summary>
+        /// Gets the sorting key.
+        /// </summary>
         public string getSortingKey()
         {
             return sortingKey;
         }
 
+        /// <summary>
+        /// Gets the lowest software version in which the property is shown.
+        /// </summary>
         public SoftwareVersionType getVersion()
         {
             return version;
         }
 
+        /// <summary>
+        /// Gets the value, boxed.
+        /// </summary>
         public object getValue()
         {
             return value;
         }
 
+        /// <summary>
+        /// Removes the internal value changed handlers.
+        /// </summary>
         public void clearEventHandler()
         {
             ValueChangedInternal = null;
         }
 
+        /// <summary>
+        /// Takes in newProp through doUpdate.
+        /// </summary>
         public void update(IProperty newProp)
         {
             doUpdate(newProp);
@@ -105,6 +129,9 @@ namespace PropertiesManagerNS
 
         #region parsing
 
+        /// <summary>
+        /// Reads a version written by ToString.
+        /// </summary>
         protected static SoftwareVersionType parseVersion(string s)
         {
             return (SoftwareVersionType)Enum.Parse(typeof(SoftwareVersionType), s);

@@ -26,6 +26,9 @@ namespace PropertiesManagerNS
             }
         }
 
+        /// <summary>
+        /// Gets all choices, the value included.
+        /// </summary>
         public List<string> getChoices()
         {
             return choices;
@@ -39,6 +42,9 @@ namespace PropertiesManagerNS
             return base.ToString() + choicesString(choices);
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static StringChoiceProperty parse(string line)
         {
             return parseLine(line, (v, p) => new StringChoiceProperty(v, p[0], p[1], parseChoices(line).Cast<string>().ToArray(), parseVersion(p[2])));
@@ -55,11 +61,17 @@ namespace PropertiesManagerNS
         {
         }
 
+        /// <summary>
+        /// Gets the values of the value's enum type.
+        /// </summary>
         public Array getChoices()
         {
             return Enum.GetValues(value.GetType());
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static EnumProperty parse(string line)
         {
             return parseLine(line, (v, p) => new EnumProperty(v, p[0], p[1], parseVersion(p[2])));

@@ -13,8 +13,14 @@ namespace PropertiesManagerNS
     /// </summary>
     public class ValueChangedEventArgs : EventArgs
     {
+        /// <summary>
+        /// The property that changed.
+        /// </summary>
         public IProperty Property { get; }
 
+        /// <summary>
+        /// Its new value.
+        /// </summary>
         public object NewValue { get; }
 
         public ValueChangedEventArgs(IProperty property, object newValue)

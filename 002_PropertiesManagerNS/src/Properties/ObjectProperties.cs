@@ -14,6 +14,9 @@ namespace PropertiesManagerNS
         {
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static ObjectProperty parse(string line)
         {
             return parseLine(line, (v, p) => new ObjectProperty(v, p[0], p[1], parseVersion(p[2])));
@@ -36,6 +39,9 @@ namespace PropertiesManagerNS
             this.choices = (choices ?? new object[0]).Union(this.value).ToList();
         }
 
+        /// <summary>
+        /// Gets all objects, the chosen ones included.
+        /// </summary>
         public List<object> getChoices()
         {
             return choices;
@@ -50,6 +56,9 @@ namespace PropertiesManagerNS
             return toLine(value.Select(v => (object)choices.IndexOf(v)).ToArray()) + choicesString(choices);
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static ObjectMultiSelectProperty parse(string line)
         {
             return parseLine(line, (v, p) =>

@@ -13,6 +13,9 @@ namespace PropertiesManagerNS
         {
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static StringProperty parse(string line)
         {
             return parseLine(line, (v, p) => new StringProperty(v, p[0], p[1], parseVersion(p[2])));
@@ -29,6 +32,9 @@ namespace PropertiesManagerNS
         {
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static new DirectoryProperty parse(string line)
         {
             return parseLine(line, (v, p) => new DirectoryProperty(v, p[0], p[1], parseVersion(p[2])));
@@ -45,6 +51,9 @@ namespace PropertiesManagerNS
         {
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static new StringParsingRuleProperty parse(string line)
         {
             return parseLine(line, (v, p) => new StringParsingRuleProperty(v, p[0], p[1], parseVersion(p[2])));
@@ -64,6 +73,9 @@ namespace PropertiesManagerNS
             this.suggestions = suggestions ?? new string[0];
         }
 
+        /// <summary>
+        /// Gets the texts suggested while typing.
+        /// </summary>
         public string[] getSuggestions()
         {
             return suggestions;
@@ -77,6 +89,9 @@ namespace PropertiesManagerNS
             return base.ToString() + choicesString(suggestions);
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static new StringAutoFillProperty parse(string line)
         {
             return parseLine(line, (v, p) => new StringAutoFillProperty(v, p[0], p[1], parseChoices(line).Cast<string>().ToArray(), parseVersion(p[2])));

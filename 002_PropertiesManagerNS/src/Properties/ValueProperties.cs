@@ -12,6 +12,9 @@ namespace PropertiesManagerNS
         {
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static DoubleProperty parse(string line)
         {
             return parseLine(line, (v, p) => new DoubleProperty(v, p[0], p[1], parseVersion(p[2])));
@@ -28,6 +31,9 @@ namespace PropertiesManagerNS
         {
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static IntProperty parse(string line)
         {
             return parseLine(line, (v, p) => new IntProperty(v, p[0], p[1], parseVersion(p[2])));
@@ -44,6 +50,9 @@ namespace PropertiesManagerNS
         {
         }
 
+        /// <summary>
+        /// Reads a line written by ToString; null when it is malformed.
+        /// </summary>
         internal static BoolProperty parse(string line)
         {
             return parseLine(line, (v, p) => new BoolProperty(v, p[0], p[1], parseVersion(p[2])));

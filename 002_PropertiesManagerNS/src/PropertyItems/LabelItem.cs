@@ -19,6 +19,9 @@ namespace PropertiesManagerNS.PropertyItems
             this.showSubCollection = showSubCollection;
         }
 
+        /// <summary>
+        /// The settings of the object, whose changes reach the owner collection; null when it has none.
+        /// </summary>
         public PropertiesCollection getChoice()
         {
             return showSubCollection ? createSubCollection(property.getValue(), owner) : null;
