@@ -23,7 +23,7 @@ namespace PropertiesManagerNS.PropertyItems
         /// </summary>
         public List<Tuple<object, bool>> getSelectionChoiceSet()
         {
-            object[] chosen = ((ObjectMultiSelectProperty)property).Value ?? new object[0];
+            object[] chosen = ((ObjectMultiSelectProperty)property).Value;
             return ((ObjectMultiSelectProperty)property).getChoices()
                 .Select(o => Tuple.Create(o, chosen.Contains(o))).ToList();
         }

@@ -18,7 +18,7 @@ namespace Tests.PropertiesManager
             private IntProperty hidden = new IntProperty(1, "Hidden", version: SoftwareVersionType.DEBUG);
 
             [CollectionProperty("B", "g", false)]
-            private BoolProperty flag = new BoolProperty(true, "Flag");
+            private ObjectMultiSelectProperty multi = new ObjectMultiSelectProperty(new object[] { "b" }, "Multi", choices: new object[] { "a", "b" });
 
             private StringProperty free = new StringProperty("x", "Free");
 
@@ -110,7 +110,9 @@ namespace Tests.PropertiesManager
                                      "|   `-- Method:\tNONE",
                                      "|       `-- Username:\tuser",
                                      "`-- B",
-                                     "    `-- Flag:\tTrue", ""), profile.ToString());
+                                     "    `-- Multi",
+                                     "        |-- [ ] a",
+                                     "        `-- [x] b", ""), profile.ToString());
             Assert.Equal("Method: NONE" + nl + "Username: user" + nl, profile.getCollections()[0].makeCollectionString());
         }
 
@@ -121,7 +123,7 @@ namespace Tests.PropertiesManager
 
             PropertiesCollection.parse(new Profile(), c);
 
-            Assert.Equal(new[] { "Hidden", "Flag", "Free" }, c.Cast<KeyValuePair<string, PropertiesManagerNS.PropertyItems.AbstractPropertyItem>>().Select(e => e.Key));
+            Assert.Equal(new[] { "Hidden", "Multi", "Free" }, c.Cast<KeyValuePair<string, PropertiesManagerNS.PropertyItems.AbstractPropertyItem>>().Select(e => e.Key));
         }
     }
 }
