@@ -20,9 +20,9 @@ namespace ProteomicsTools.Molecule
         public static readonly double ELECTRON_MASS = 0.00054857990946;
         /// <summary>
         /// Splits a signed term such as "13C6" into leading mass number, element letters and
-        /// trailing count; any character outside digits and letters is not part of the match.
+        /// trailing count; a term holding anything more, such as a second element, does not match.
         /// </summary>
-        private static Regex massAtomCount = new Regex(@"(\d*)([a-zA-Z]+)(\d*)", RegexOptions.Compiled);
+        private static Regex massAtomCount = new Regex(@"^(\d*)([a-zA-Z]+)(\d*)$", RegexOptions.Compiled);
 
         #region regex breakdown
         /// <summary>
@@ -88,21 +88,20 @@ namespace ProteomicsTools.Molecule
             NetChargeCount = 0;
             if (formula.StartsWith("+") || formula.StartsWith("-"))
             {
-                // Splitting on '+' leaves split[0] empty (or holding a leading '-' term) and skips
-                // it; only the last '+' chunk is split again on '-', so minus terms are read only
-                // after the final plus term.
+                // Every '+' chunk, split[0] with a leading '-' term included, is split again on
+                // '-': its first piece is a plus term (empty for split[0] or a chunk starting
+                // with '-') and the others are minus terms.
                 string[] split = formula.Split('+');
-                for (int i = 1; i < split.Length - 1; i++)
+                for (int i = 0; i < split.Length; i++)
                 {
-                    this.parsePosPart(split[i]);
-                }
-                // Example: "+C6-13C6" gives split {"", "C6-13C6"}, then split2 {"C6", "13C6"},
-                // which adds C count 6 and 13C count -6.
-                string[] split2 = split[split.Length - 1].Split('-');
-                this.parsePosPart(split2[0]);
-                for (int i = 1; i < split2.Length; i++)
-                {
-                    this.parseNegPart(split2[i]);
+                    // Example: "+C6-13C6" gives split {"", "C6-13C6"}, then split2 {"C6", "13C6"},
+                    // which adds C count 6 and 13C count -6.
+                    string[] split2 = split[i].Split('-');
+                    this.parsePosPart(split2[0]);
+                    for (int j = 1; j < split2.Length; j++)
+                    {
+                        this.parseNegPart(split2[j]);
+                    }
                 }
             }
             else

@@ -44,8 +44,8 @@ namespace ProteomicsTools.Molecule
 
             // These are reached only through getCommonLossType; getCommonLossTypes and allowLoss
             // use only the common dictionary.
-            legacyLossTypeDictionary[CommonLossTypes.NH3H2O_2] = new LossType(new ChemicalFormula("+H3+O4+P1"), CommonLossTypes.NH3H2O_2);
-            legacyLossTypeDictionary[CommonLossTypes.H3PO4_1] = new LossType(new ChemicalFormula("+O4+P1"), CommonLossTypes.H3PO4_1);
+            legacyLossTypeDictionary[CommonLossTypes.NH3H2O_2] = new LossType(new ChemicalFormula("+H5+N1+O1"), CommonLossTypes.NH3H2O_2);
+            legacyLossTypeDictionary[CommonLossTypes.H3PO4_1] = new LossType(new ChemicalFormula("+H3+O4+P1"), CommonLossTypes.H3PO4_1);
             legacyLossTypeDictionary[CommonLossTypes.Phospho_Threonine] = new LossType(new ChemicalFormula("+H13+C8+N1+O5"), CommonLossTypes.Phospho_Threonine);
         }
         public static void buildInstance()
@@ -258,11 +258,11 @@ namespace ProteomicsTools.Molecule
             if (mod.getSiteSpecificLossType(residue).Count > 0)
             {
                 bool fromLeftSide = IonTypeSide.getInstance().fromLeftSide(ion.Type);
-                // Allowed only for the ion whose cleavage falls right after the modified residue:
-                // a left-side ion ending at it, or a right-side ion starting at it. Example: a
-                // modification at index 2 of a 7-residue peptide matches left position 3 or right
-                // position 5.
-                if (ion.Position == (fromLeftSide ? (modPosInSeq + 1) : (sequence.Length - modPosInSeq)))
+                // Allowed for every ion that holds the modified residue: a left-side ion ending at
+                // or after it, or a right-side ion starting at or before it. Example: a
+                // modification at index 2 of a 7-residue peptide matches left positions from 3 or
+                // right positions from 5.
+                if (ion.Position >= (fromLeftSide ? (modPosInSeq + 1) : (sequence.Length - modPosInSeq)))
                 {
                     allow = true;
                 }

@@ -40,6 +40,8 @@ namespace Tests.Molecule
             ChemicalFormula label = new ChemicalFormula("+C6-13C6");
             Assert.Equal(6, count(label, "12C"));
             Assert.Equal(-6, count(label, "13C"));
+            ChemicalFormula mixed = new ChemicalFormula("-C6+13C6-H2+O1");
+            Assert.Equal(new[] { -6, 6, -2, 1 }, new[] { count(mixed, "12C"), count(mixed, "13C"), count(mixed, "1H"), count(mixed, "16O") });
         }
 
         // M3: texts

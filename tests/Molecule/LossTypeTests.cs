@@ -41,7 +41,8 @@ namespace Tests.Molecule
             Assert.Equal(new[] { water, ammonia, factory.getNoLossLossType() }.OrderBy(l => l.DeltaMass), factory.getCommonLossTypes().OrderBy(l => l.DeltaMass));
             Assert.Equal(18.01056468, water.DeltaMass, 8);
             Assert.Equal(0.0, factory.getNoLossLossType().DeltaMass);
-            Assert.Equal("+O4+P", factory.getCommonLossType(CommonLossTypes.H3PO4_1).LossChemicalFormula.CLPPIDString);
+            Assert.Equal("+H3+O4+P", factory.getCommonLossType(CommonLossTypes.H3PO4_1).LossChemicalFormula.CLPPIDString);
+            Assert.Equal("+H5+N+O", factory.getCommonLossType(CommonLossTypes.NH3H2O_2).LossChemicalFormula.CLPPIDString);
             Assert.Null(factory.getCommonLossType(CommonLossTypes.Other_6));
 
             LossType byText = factory.getNewLossType("+C2+H4");
@@ -74,7 +75,7 @@ namespace Tests.Molecule
             Assert.False(factory.allowLoss(water, peptide, new Ion(IonType.y, 3)));
             LossType phospho = factory.getNewLossType("+H3+P1+O4");
             Assert.True(factory.allowLoss(phospho, peptide, new Ion(IonType.b, 3), 2, phosphoAt("S")));
-            Assert.False(factory.allowLoss(phospho, peptide, new Ion(IonType.b, 4), 2, phosphoAt("S")));
+            Assert.True(factory.allowLoss(phospho, peptide, new Ion(IonType.b, 4), 2, phosphoAt("S")));
         }
 
         [Theory]
@@ -99,9 +100,9 @@ namespace Tests.Molecule
         [InlineData(IonType.b, 2, "S", false)]
         [InlineData(IonType.y, 5, "S", true)]
         [InlineData(IonType.y, 4, "S", false)]
-        [InlineData(IonType.y, 6, "S", false)]
+        [InlineData(IonType.y, 6, "S", true)]
         [InlineData(IonType.b, 3, "T", false)]
-        public void modificationLossOnlyAtTheCleavageOfTheModifiedResidue(IonType type, int position, string modifiedResidue, bool allow)
+        public void modificationLossForEveryIonHoldingTheModifiedResidue(IonType type, int position, string modifiedResidue, bool allow)
         {
             Assert.Equal(allow, factory.allowLoss(factory.getNewLossType("+H3+P1+O4"), peptide, new Ion(type, position), 2, phosphoAt(modifiedResidue)));
         }
