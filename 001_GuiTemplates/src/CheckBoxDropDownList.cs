@@ -14,8 +14,6 @@ namespace GuiTemplates
             this.ItemDataBound += new Telerik.WinControls.UI.ListItemDataBoundEventHandler(myItemDataBound);
             this.CreatingVisualListItem += CheckBoxDropDownMenu_CreatingVisualListItem;
             this.DropDownSizingMode = SizingMode.UpDownAndRightBottom;
-            // Opened in the constructor right after the handlers are attached.
-            this.ShowDropDown();
         }
 
         void CheckBoxDropDownMenu_CreatingVisualListItem(object sender, CreatingVisualListItemEventArgs args)

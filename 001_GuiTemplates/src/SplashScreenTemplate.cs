@@ -89,6 +89,10 @@ namespace GuiTemplates
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                timer.Dispose();
+            }
             base.Dispose(disposing);
         }
 

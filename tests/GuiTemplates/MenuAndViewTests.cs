@@ -87,5 +87,20 @@ namespace Tests.GuiTemplates
                 Assert.Equal(tabsHidden, view.Pages[0].Bounds == view.ClientRectangle);
             }
         }
+
+        [Fact]
+        public void pageViewShowsItsTabsWhenASecondPageIsAddedAfterPainting()
+        {
+            VersionedPageView view = new VersionedPageView(1);
+            view.TryAdd(new VersionedPage("Page0", 1));
+            using (Ui.show(view))
+            {
+                Ui.render(view);
+                view.TryAdd(new VersionedPage("Page1", 1));
+                Ui.render(view);
+                Ui.pump();
+                Assert.NotEqual(view.ClientRectangle, view.Pages[0].Bounds);
+            }
+        }
     }
 }

@@ -8,6 +8,7 @@ namespace GuiTemplates.VersionedViews {
 
         private int myClearanceLevel;
         private RadPageViewStripElement strip;
+        private Padding stripPadding;
 
         public VersionedPageView(int clearanceLevel, StripViewAlignment alignment = StripViewAlignment.Top, StripViewButtons buttons = StripViewButtons.All) {
             
@@ -18,16 +19,22 @@ namespace GuiTemplates.VersionedViews {
             strip.StripAlignment                               = (alignment);
             strip.StripButtons                                 = (buttons);
             strip.BackColor                                    = TemplateColors.BACKCOLOR;
+            stripPadding                                       = strip.Padding;
             Paint                                              +=new PaintEventHandler(VersionedPageView_Paint);
         }
 
         void VersionedPageView_Paint(object sender, PaintEventArgs e) {
             // With zero or one page the tab strip and its border are hidden, so a lone page looks
-            // like plain content; these settings are not undone when pages are added later.
+            // like plain content; with more pages, added later too, they are shown again.
             if (Pages.Count <= 1) {
                 strip.ItemContainer.Visibility                  = Telerik.WinControls.ElementVisibility.Collapsed;
                 strip.ContentArea.DrawBorder                    = false;
                 strip.Padding                                   = new Padding(0);
+            }
+            else {
+                strip.ItemContainer.Visibility                  = Telerik.WinControls.ElementVisibility.Visible;
+                strip.ContentArea.DrawBorder                    = true;
+                strip.Padding                                   = stripPadding;
             }
         }
 
