@@ -430,7 +430,7 @@ namespace ProteomicsTools.Molecule
             NetChargeCount -= chemicalFormula.NetChargeCount;
         }
         /// <summary>
-        /// Per isotope this subtracts like subtract, but the net charge is added, not subtracted.
+        /// Per isotope and in the net charge this subtracts like subtract.
         /// </summary>
         public void remove(ChemicalFormula chemicalFormula)
         {
@@ -438,7 +438,7 @@ namespace ProteomicsTools.Molecule
             {
                 remove(chemicalFormula.IsotopeCountDic[s]);
             }
-            NetChargeCount += chemicalFormula.NetChargeCount;
+            NetChargeCount -= chemicalFormula.NetChargeCount;
         }
         /// <summary>
         /// A clone is stored the first time, so later changes to this formula's counts never reach
@@ -662,8 +662,9 @@ namespace ProteomicsTools.Molecule
         }
 
         /// <summary>
-        /// Moves every count onto the most abundant isotope of its element; cf.add merges isotopes
-        /// of one element into a single entry, so "+13C6-C6" gives a zero carbon count.
+        /// Moves every count onto the most abundant isotope of its element, keeping the charge;
+        /// cf.add merges isotopes of one element into a single entry, so "+13C6-C6" gives a zero
+        /// carbon count.
         /// </summary>
         public ChemicalFormula getPrimaryIsotopeChemicalFormula()
         {
@@ -675,6 +676,7 @@ namespace ProteomicsTools.Molecule
                 IsotopeCount newIsotopeCount = new IsotopeCount((int)maxIso, IsotopeCountDic[isotopeID].PrimaryIsotopeAtomicSymbol, IsotopeCountDic[isotopeID].Count);
                 cf.add(newIsotopeCount);
             }
+            cf.NetChargeCount = NetChargeCount;
             return cf;
         }
         #endregion

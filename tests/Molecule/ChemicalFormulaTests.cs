@@ -193,6 +193,9 @@ namespace Tests.Molecule
             cf.subtract(new ChemicalFormula("N2+"));
             Assert.Equal("H2O+", other.String);
             Assert.Equal("H3ON-2", cf.String);
+            ChemicalFormula hydronium = new ChemicalFormula("H3O+");
+            hydronium.remove("H+");
+            Assert.Equal("H2O", hydronium.String);
             Assert.False(new ChemicalFormula("+C6-C6").hasNegativeIsotopeCounts());
         }
 
@@ -202,6 +205,7 @@ namespace Tests.Molecule
             ChemicalFormula primary = new ChemicalFormula("+H2+13C6-C6").getPrimaryIsotopeChemicalFormula();
             Assert.Equal(new[] { "1H", "12C" }, primary.IsotopeCountDic.Keys.ToArray());
             Assert.Equal("H2", primary.String);
+            Assert.Equal("CH4+", new ChemicalFormula("(13)CH4+").getPrimaryIsotopeChemicalFormula().String);
         }
     }
 }
