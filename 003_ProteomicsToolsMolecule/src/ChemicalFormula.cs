@@ -324,7 +324,7 @@ namespace ProteomicsTools.Molecule
         {
             try
             {
-                ChemicalFormula cf = new ChemicalFormula(formula);
+                new ChemicalFormula(formula);
                 return true;
             }
             catch
@@ -565,7 +565,7 @@ namespace ProteomicsTools.Molecule
 
             // A positive charge means electrons are missing, so their mass is taken off; a charge
             // of +1 lowers the mass by about 0.000549.
-            neutralMass = neutralMass + (NetChargeCount * -1 * (double)ELECTRON_MASS);
+            neutralMass = neutralMass + (NetChargeCount * -1 * ELECTRON_MASS);
             return neutralMass;
         }
 
@@ -672,8 +672,7 @@ namespace ProteomicsTools.Molecule
             foreach (string isotopeID in IsotopeCountDic.Keys)
             {
                 short maxIso = Isotopes.getInstance().getMassNumberOfNaturallyMostAbundantIsotopeByAtomicSymbol(IsotopeCountDic[isotopeID].PrimaryIsotopeAtomicSymbol).Value;
-                byte? rank = Isotopes.getInstance().getNaturalIsotopeRankByMassNumberAndPrimaryIsotopeAtomicSymbol(maxIso, IsotopeCountDic[isotopeID].PrimaryIsotopeAtomicSymbol);
-                IsotopeCount newIsotopeCount = new IsotopeCount((int)maxIso, IsotopeCountDic[isotopeID].PrimaryIsotopeAtomicSymbol, IsotopeCountDic[isotopeID].Count);
+                IsotopeCount newIsotopeCount = new IsotopeCount(maxIso, IsotopeCountDic[isotopeID].PrimaryIsotopeAtomicSymbol, IsotopeCountDic[isotopeID].Count);
                 cf.add(newIsotopeCount);
             }
             cf.NetChargeCount = NetChargeCount;

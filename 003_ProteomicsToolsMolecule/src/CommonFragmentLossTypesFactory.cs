@@ -60,7 +60,7 @@ namespace ProteomicsTools.Molecule
         #region functions
         public LossType[] getCommonLossTypes()
         {
-            return commonLossTypeDictionary.Values.ToArray<LossType>();
+            return commonLossTypeDictionary.Values.ToArray();
         }
         public static CommonFragmentLossTypesFactory getInstance()
         {

@@ -18,8 +18,7 @@ namespace ProteomicsTools.Molecule
             MassNumber = massNumber;
             PrimaryIsotopeAtomicSymbol = primaryIsotopeAtomicSymbol;
             Count = count;
-            byte ? rank = Isotopes.getInstance().getNaturalIsotopeRankByMassNumberAndPrimaryIsotopeAtomicSymbol((short)massNumber, primaryIsotopeAtomicSymbol);
-            NaturalIsotopeRank = ((rank) != null) ? ((int?)(rank.GetValueOrDefault())) : ((int?)null);            
+            NaturalIsotopeRank = Isotopes.getInstance().getNaturalIsotopeRankByMassNumberAndPrimaryIsotopeAtomicSymbol((short)massNumber, primaryIsotopeAtomicSymbol);
         }
         //empty constructor
         private IsotopeCount()
@@ -199,7 +198,7 @@ namespace ProteomicsTools.Molecule
                 else
                 {
                     //then we messed up
-                    throw new global::System.Exception("could not generate CLPPIDString string for chemical element count");
+                    throw new Exception("could not generate CLPPIDString string for chemical element count");
                 }
 
 
@@ -269,9 +268,7 @@ namespace ProteomicsTools.Molecule
         {
             // Returns null when the isotope mass is unknown; a negative count gives a negative
             // mass.
-            double countVal = (double)Count;
-            double? isoMass = Isotopes.getInstance().getIsotopicMassByMassNumberAndPrimaryIsotopeAtomicSymbol((short)MassNumber, PrimaryIsotopeAtomicSymbol);
-            return (isoMass) != null ? ((double?)(countVal * isoMass.GetValueOrDefault())) : ((double?)null);
+            return Count * Isotopes.getInstance().getIsotopicMassByMassNumberAndPrimaryIsotopeAtomicSymbol((short)MassNumber, PrimaryIsotopeAtomicSymbol);
         }        
 
         #endregion
