@@ -12,11 +12,11 @@ namespace GuiTemplates
         public CheckBoxDropDownList()
         {
             this.ItemDataBound += new Telerik.WinControls.UI.ListItemDataBoundEventHandler(myItemDataBound);
-            this.CreatingVisualListItem += CheckBoxDropDownMenu_CreatingVisualListItem;
+            this.CreatingVisualListItem += CheckBoxDropDownList_CreatingVisualListItem;
             this.DropDownSizingMode = SizingMode.UpDownAndRightBottom;
         }
 
-        void CheckBoxDropDownMenu_CreatingVisualListItem(object sender, CreatingVisualListItemEventArgs args)
+        void CheckBoxDropDownList_CreatingVisualListItem(object sender, CreatingVisualListItemEventArgs args)
         {
             args.VisualItem = new CustomVisualItem();
         }

@@ -45,16 +45,13 @@ namespace GuiTemplates
             CustomListDataItem item = (CustomListDataItem)base.Data;
             if (checkBox.Checked != item.Available)
             {
-                bool availability = item.Available;
-                checkBox.Checked = availability;
-                string name = item.Name;
-                label.Text = name;
+                checkBox.Checked = item.Available;
+                label.Text = item.Name;
                 
             }
             if (!label.Text.Equals(item.Name))
             {
-                string name = item.Name;
-                label.Text = name;
+                label.Text = item.Name;
             }
             Text = "";
         }

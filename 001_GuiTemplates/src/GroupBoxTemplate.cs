@@ -37,8 +37,8 @@ namespace GuiTemplates {
             titleLabel.LabelElement.Padding                     = new Padding(-1, 0, -1, -1);
             titleLabel.LabelElement.LabelFill.NumberOfColors    = 4;
             titleLabel.BackColor                                = Color.FromArgb(0xFF,0xF0, 0xF0, 0xF0);
-            this.PanelElement.PanelBorder.BackColor             = Color.FromArgb(0xFF, 0x3B, 0x5A, 0x82);
-            this.PanelElement.PanelBorder.ForeColor             = Color.FromArgb(0xFF, 0x3B, 0x5A, 0x82);
+            this.PanelElement.PanelBorder.BackColor             = TemplateColors.BORDER_DARK;
+            this.PanelElement.PanelBorder.ForeColor             = TemplateColors.BORDER_DARK;
             titleLabel.LabelElement.LabelFill.GradientAngle     = 90;
             titleLabel.LabelElement.LabelFill.GradientPercentage = .5f;
             titleLabel.LabelElement.LabelFill.GradientPercentage2 = .666f;

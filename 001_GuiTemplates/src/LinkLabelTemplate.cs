@@ -9,13 +9,12 @@ namespace GuiTemplates {
     public class LinkLabelTemplate : LinkLabel {
 
         /// <summary>
-        /// Link colours come from the shared palette; the normal colour equals
-        /// TemplateColors.TELVOTRO_BLUE.
+        /// The normal link colour comes from the shared palette.
         /// </summary>
         public LinkLabelTemplate() {
             this.ActiveLinkColor                                = Color.FromArgb(194, 41, 42);
             this.AutoSize                                       = true;
-            this.LinkColor                                      = Color.FromArgb(43, 152, 212);
+            this.LinkColor                                      = TemplateColors.TELVOTRO_BLUE;
         }
 
         public LinkLabelTemplate(string text) : this() {

@@ -32,12 +32,12 @@ namespace GuiTemplates
             splashPicture.WaitOnLoad = true;
 
             ShowInTaskbar = false;
-            this.Shown += new EventHandler(StartupScreen_Shown);
+            this.Shown += new EventHandler(SplashScreenTemplate_Shown);
             this.Visible = false; //hide it initially
             TopMost = true;
         }
 
-        void StartupScreen_Shown(object sender, EventArgs e)
+        void SplashScreenTemplate_Shown(object sender, EventArgs e)
         {
             // Made visible again in Shown so that the image is rendered before the loading work
             // begins.

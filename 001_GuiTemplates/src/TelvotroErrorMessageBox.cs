@@ -41,7 +41,7 @@ namespace GuiTemplates
             // okayLink
             okayLink.ActiveLinkColor = Color.FromArgb(194, 41, 42);
             okayLink.AutoSize = true;
-            okayLink.LinkColor = Color.FromArgb(43, 152, 212);
+            okayLink.LinkColor = TemplateColors.TELVOTRO_BLUE;
             okayLink.Location = new Point(145, 65);
             okayLink.Name = "okayLink";
             okayLink.Size = new Size(22, 13);

@@ -25,7 +25,7 @@ namespace GuiTemplates
         public static readonly Color BORDER_LIGHT = Color.FromArgb(214, 229, 245);
 
         /// <summary>
-        /// Same value as the group box panel border set in GroupBoxTemplate.
+        /// Also the border of GroupBoxTemplate's panel and title tab.
         /// </summary>
         public static readonly Color BORDER_DARK = Color.FromArgb(59, 90, 130);
 

@@ -26,10 +26,9 @@ namespace GuiTemplates.VersionedContextMenuControls
             {
                 if (item is RadMenuItem)
                 {
-                    RadMenuItem menu = (RadMenuItem)item;
-                    if (menu is VersionedMenuItem)
+                    if (item is VersionedMenuItem)
                     {
-                        ((VersionedMenuItem)menu).TryClick(keyPressArgs.KeyCode, version, keyPressArgs.Control, keyPressArgs.Alt, keyPressArgs.Shift);
+                        ((VersionedMenuItem)item).TryClick(keyPressArgs.KeyCode, version, keyPressArgs.Control, keyPressArgs.Alt, keyPressArgs.Shift);
                     }
                 }
             }

@@ -17,10 +17,10 @@ namespace GuiTemplates.VersionedContextMenuControls
         bool needAlt;
         bool needShift;
 
-        public VersionedMenuItem(string text, int l, Keys shortcut = Keys.None, bool controlKey = false,
+        public VersionedMenuItem(string text, int clearanceLevel, Keys shortcut = Keys.None, bool controlKey = false,
         bool altKey = false, bool shiftKey = false) : base(text)
         {
-            myClearanceLevel = l;
+            myClearanceLevel = clearanceLevel;
             myShortCut = shortcut;
             needControl = controlKey;
             needAlt = altKey;

@@ -9,8 +9,8 @@ namespace GuiTemplates.VersionedContextMenuControls {
 
         private int myClearanceLevel;
 
-        public VersionedMenuSeparatorItem(int l) {
-            this.myClearanceLevel = l;
+        public VersionedMenuSeparatorItem(int clearanceLevel) {
+            this.myClearanceLevel = clearanceLevel;
         }
 
         /// <summary>

@@ -8,8 +8,8 @@ namespace GuiTemplates.VersionedViews {
 
         private int myRequiredClearanceLevel;
 
-        public VersionedPage(string text, int l) {
-            this.myRequiredClearanceLevel   = l;
+        public VersionedPage(string text, int requiredClearanceLevel) {
+            this.myRequiredClearanceLevel   = requiredClearanceLevel;
             this.Text                       = text;
         }
 
