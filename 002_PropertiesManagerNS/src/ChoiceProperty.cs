@@ -123,7 +123,7 @@ namespace PropertiesManagerNS
             {
                 // findStart returns the index just past the value's closing brace. The extra one
                 // also skips the separator after it, so parts holds name, description and version.
-                int startIdx = findStart(line) + 0;
+                int startIdx = findStart(line);
                 string rest = line.Substring(startIdx + 1);
                 string aktVal = line.Substring(0, startIdx + 1);
                 string[] parts = rest.Split(new char[] { '¦' });
