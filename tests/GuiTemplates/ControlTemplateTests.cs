@@ -16,7 +16,7 @@ namespace Tests.GuiTemplates
         [Theory]
         [InlineData(typeof(BorderlessPanel))]
         [InlineData(typeof(BorderlessSplitPanel))]
-        public void G1_borderlessPanelsAreWhiteWithoutBorder(Type type)
+        public void borderlessPanelsAreWhiteWithoutBorder(Type type)
         {
             Control panel = (Control)Activator.CreateInstance(type);
             using (Ui.show(panel))
@@ -28,7 +28,7 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
-        public void G4_theTitleTabShowsTheTitleOverTheContent()
+        public void theTitleTabShowsTheTitleOverTheContent()
         {
             GroupBoxTemplate box = new GroupBoxTemplate("Results");
             box.Controls.Clear();
@@ -53,7 +53,7 @@ namespace Tests.GuiTemplates
         [Theory]
         [InlineData(true, ContentAlignment.MiddleLeft)]
         [InlineData(false, ContentAlignment.MiddleRight)]
-        public void G6_infoTableLabelsAreBoldLeftOrPlainRight(bool bold, ContentAlignment alignment)
+        public void infoTableLabelsAreBoldLeftOrPlainRight(bool bold, ContentAlignment alignment)
         {
             InfoTableLabel label = new InfoTableLabel("Mass", bold, "in Da");
             Assert.Equal(bold, label.Font.Bold);
@@ -63,7 +63,7 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
-        public void G7_appendTextColoursOnlyTheAppendedText()
+        public void appendTextColoursOnlyTheAppendedText()
         {
             RichTextBoxTemplate box = new RichTextBoxTemplate();
             using (Ui.show(box))
@@ -81,7 +81,7 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
-        public void G8_splashLoadsOnTheFirstTickShowsTheMainFormAfterTheWaitThenHides()
+        public void splashLoadsOnTheFirstTickShowsTheMainFormAfterTheWaitThenHides()
         {
             SplashScreenTemplate splash = new SplashScreenTemplate(new Bitmap(20, 20), 1);
             List<string> events = new List<string>();
@@ -99,7 +99,7 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
-        public void G9_splittersAndGapsTakeTheSplitterColour()
+        public void splittersAndGapsTakeTheSplitterColour()
         {
             SplitContainerTemplate container = new SplitContainerTemplate(Orientation.Horizontal, 6, Color.Red);
             container.SplitPanels.Add(new BorderlessSplitPanel());
@@ -114,7 +114,7 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
-        public void G10_errorBoxShowsMessageTitleAndIconAndItsOkLinkClosesIt()
+        public void errorBoxShowsMessageTitleAndIconAndItsOkLinkClosesIt()
         {
             Icon icon = SystemIcons.Error;
             TelvotroErrorMessageBox box = new TelvotroErrorMessageBox("Disk full", "Error", icon);

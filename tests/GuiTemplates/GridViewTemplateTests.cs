@@ -35,7 +35,7 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
-        public void G3_readOnlyFullRowGridByDefaultAndEachEnableMethodTurnsOnItsFeature()
+        public void readOnlyFullRowGridByDefaultAndEachEnableMethodTurnsOnItsFeature()
         {
             GridViewTemplate grid = new GridViewTemplate();
             Assert.Equal(GridViewSelectionMode.FullRowSelect, grid.SelectionMode);

@@ -13,7 +13,7 @@ namespace Tests.GuiTemplates
     public class MenuAndViewTests
     {
         [Fact]
-        public void G2_checkBoxesFollowAndSetTheItemsAvailability()
+        public void checkBoxesFollowAndSetTheItemsAvailability()
         {
             CheckBoxDropDownList list = new CheckBoxDropDownList();
             CheckableListItem mass = new CheckableListItem { Name = "Mass" };
@@ -43,7 +43,7 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
-        public void G11_tryAddRefusesItemsAndSeparatorsAboveTheClearance()
+        public void tryAddRefusesItemsAndSeparatorsAboveTheClearance()
         {
             VersionedContextMenu menu = new VersionedContextMenu(2);
             Assert.Equal(new[] { true, false, true, false }, new[] {
@@ -74,7 +74,7 @@ namespace Tests.GuiTemplates
         [Theory]
         [InlineData(1, true)]
         [InlineData(2, false)]
-        public void G12_pageViewHidesItsTabsWithOnePageOrNone(int pages, bool tabsHidden)
+        public void pageViewHidesItsTabsWithOnePageOrNone(int pages, bool tabsHidden)
         {
             VersionedPageView view = new VersionedPageView(1);
             Assert.False(view.TryAdd(new VersionedPage("Admin", 2)));

@@ -38,7 +38,7 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
-        public void G5_oneViewPerDropDownWithAPanelAndADropDownChangeRebuildsThem()
+        public void oneViewPerDropDownWithAPanelAndADropDownChangeRebuildsThem()
         {
             GuiPlottingPanel panel = new GuiPlottingPanel(SoftwareVersionType.RELEASE);
             RadPanel spectrum = new RadPanel(), table = new RadPanel();

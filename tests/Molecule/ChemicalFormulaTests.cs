@@ -12,7 +12,7 @@ namespace Tests.Molecule
             return cf.IsotopeCountDic[id].Count;
         }
 
-        // M1: compact notation
+        // compact notation
         [Fact]
         public void compactFormulasAreParsed()
         {
@@ -30,7 +30,7 @@ namespace Tests.Molecule
             Assert.False(ChemicalFormula.isValid("Xy2"));
         }
 
-        // M2: signed-term notation
+        // signed-term notation
         [Fact]
         public void signedTermFormulasAreParsed()
         {
@@ -44,7 +44,7 @@ namespace Tests.Molecule
             Assert.Equal(new[] { -6, 6, -2, 1 }, new[] { count(mixed, "12C"), count(mixed, "13C"), count(mixed, "1H"), count(mixed, "16O") });
         }
 
-        // M3: texts
+        // texts
         [Fact]
         public void textsOfAFormula()
         {
@@ -58,7 +58,7 @@ namespace Tests.Molecule
             Assert.Equal("+18", new ChemicalFormula("H2O").ToIntMidString());
         }
 
-        // M4: masses and counts
+        // masses and counts
         [Fact]
         public void massesAndCounts()
         {
@@ -71,7 +71,7 @@ namespace Tests.Molecule
             Assert.Null(new ChemicalFormula("(14)C").getMonoisotopicMass());
         }
 
-        // M5: arithmetic
+        // arithmetic
         [Fact]
         public void arithmeticOnFormulas()
         {

@@ -32,7 +32,7 @@ namespace Tests.Molecule
             });
         }
 
-        // M6: loss types
+        // loss types
         [Fact]
         public void lossTypesAreServedAndCached()
         {
@@ -61,7 +61,7 @@ namespace Tests.Molecule
             Assert.Same(combined, factory.getNewLossType(new ChemicalFormula("H5NO"), new List<LossType>()));
         }
 
-        // M7: loss rules
+        // loss rules
         [Fact]
         public void lossesFollowTheResiduesOfTheIon()
         {

@@ -149,7 +149,7 @@ namespace Tests.PropertiesManager
         #endregion helpers
 
         [Fact]
-        public void P1_startShowsTheDefaultProfile()
+        public void startShowsTheDefaultProfile()
         {
             using (var form = new Form1())
             {
@@ -166,7 +166,7 @@ namespace Tests.PropertiesManager
         [InlineData("MZ Window", "2,5", null)]
         [InlineData("Username", "bob", "bob")]
         [InlineData("Use Multicore", "False", "False")]
-        public void P2_inputIsStoredAndReachesTheCollectionOrIsMarked(string name, string input, string stored)
+        public void inputIsStoredAndReachesTheCollectionOrIsMarked(string name, string input, string stored)
         {
             var profile = new Form1.DefaultProfile();
             PropertiesCollection collection = profile.getCollections().First(c => c.Cast<KeyValuePair<string, AbstractPropertyItem>>().Any(e => e.Key == name));
@@ -192,7 +192,7 @@ namespace Tests.PropertiesManager
         }
 
         [Fact]
-        public void P3_otherMethodsTakeNonesUsernameAwayAndNoneBringsItBack()
+        public void otherMethodsTakeNonesUsernameAwayAndNoneBringsItBack()
         {
             PropertiesProfilePanel p = panel(new Form1.DefaultProfile());
             var methods = (ComboBox)editor(p, "Selection Method");
@@ -205,7 +205,7 @@ namespace Tests.PropertiesManager
         }
 
         [Fact]
-        public void P4_saveWritesTheProfileThatTheNextStartShows()
+        public void saveWritesTheProfileThatTheNextStartShows()
         {
             using (var form = new Form1())
             {
@@ -223,7 +223,7 @@ namespace Tests.PropertiesManager
         }
 
         [Fact]
-        public void P6_everyOtherKindShowsItsEditorAndSurvivesSaveAndLoad()
+        public void everyOtherKindShowsItsEditorAndSurvivesSaveAndLoad()
         {
             PropertiesProfilePanel p = panel(new KindsProfile(SoftwareVersionType.ALL));
             Control dir = editor(p, "Dir");
@@ -249,7 +249,7 @@ namespace Tests.PropertiesManager
         }
 
         [Fact]
-        public void P9_aSavedSchemaIsListedAndLoadsItsValues()
+        public void aSavedSchemaIsListedAndLoadsItsValues()
         {
             File.WriteAllText("broken.prop", "no profile");
             PropertiesProfilePanel p = panel(new Form1.DefaultProfile(), true);

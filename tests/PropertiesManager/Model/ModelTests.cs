@@ -55,7 +55,7 @@ namespace Tests.PropertiesManager
         }
 
         [Fact]
-        public void P7_choicePropertyReadsBackWhatItWrites()
+        public void choicePropertyReadsBackWhatItWrites()
         {
             var none = new Form1.NONE();
             none.username.Value = "u";
@@ -72,7 +72,7 @@ namespace Tests.PropertiesManager
         }
 
         [Fact]
-        public void P7_updateChoicesAddsTheNewCandidatesAndTellsEachTime()
+        public void updateChoicesAddsTheNewCandidatesAndTellsEachTime()
         {
             object a = new Form1.FIFO(), b = new Form1.FILO();
             var p = new ChoiceProperty(new[] { a, b }, "Sel", choices: new[] { a });
@@ -87,7 +87,7 @@ namespace Tests.PropertiesManager
         }
 
         [Fact]
-        public void P7_doUpdateMatchesChoicesByType()
+        public void doUpdateMatchesChoicesByType()
         {
             var oldNone = new Form1.NONE();
             var p = new ChoiceProperty(new Form1.FILO(), "Sel", choices: new object[] { oldNone });
@@ -100,7 +100,7 @@ namespace Tests.PropertiesManager
         }
 
         [Fact]
-        public void P8_debugTreeAndCollectionStringListTheVisibleSettings()
+        public void debugTreeAndCollectionStringListTheVisibleSettings()
         {
             var profile = new Profile();
             string nl = Environment.NewLine;

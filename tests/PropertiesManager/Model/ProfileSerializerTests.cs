@@ -38,7 +38,7 @@ namespace Tests.PropertiesManager
         }
 
         [Fact]
-        public void P5_savedProfileComesBackWithItsValuesAndChosenMethod()
+        public void savedProfileComesBackWithItsValuesAndChosenMethod()
         {
             var profile = new Form1.DefaultProfile();
             ChoiceProperty method = field<ChoiceProperty>(profile, "selectionMethod");
